@@ -1,0 +1,13 @@
+using System;
+
+namespace SafirKuyum
+{
+    public static class Program
+    {
+        [STAThread]
+        public static void Main()
+        {
+            new App().Run();
+        }
+    }
+}
