@@ -166,28 +166,28 @@ namespace SafirKuyum
                 HorizontalAlignment = HorizontalAlignment.Stretch
             };
 
-            System.Windows.Controls.WebBrowser wb = null;
+            WebBrowser webBrowser = null;
             try
             {
-                wb = new System.Windows.Controls.WebBrowser
+                webBrowser = new WebBrowser
                 {
                     Source = new Uri("https://altin.doviz.com/"),
                     Height = 578
                 };
                 
-                wb.Navigated += (s, e) => {
+                webBrowser.Navigated += (s, e) => {
                     try {
-                        var fiAx = typeof(System.Windows.Controls.WebBrowser).GetField("_axIWebBrowser2", BindingFlags.Instance | BindingFlags.NonPublic);
-                        if (fiAx != null) {
-                            var ax = fiAx.GetValue(s);
-                            if (ax != null) {
-                                ax.GetType().InvokeMember("Silent", BindingFlags.SetProperty, null, ax, new object[] { true });
+                        var axBrowserField = typeof(WebBrowser).GetField("_axIWebBrowser2", BindingFlags.Instance | BindingFlags.NonPublic);
+                        if (axBrowserField != null) {
+                            var axBrowser = axBrowserField.GetValue(s);
+                            if (axBrowser != null) {
+                                axBrowser.GetType().InvokeMember("Silent", BindingFlags.SetProperty, null, axBrowser, new object[] { true });
                             }
                         }
                     } catch { } // js hatalarını sessize al
                 };
 
-                webBorder.Child = wb;
+                webBorder.Child = webBrowser;
             }
             catch (Exception ex)
             {
@@ -215,7 +215,7 @@ namespace SafirKuyum
             };
             btnRefresh.Style = (Style)XamlReader.Parse(btnXaml);
             btnRefresh.Click += (s, e) => {
-                try { wb?.Refresh(); } catch { }
+                try { webBrowser?.Refresh(); } catch { }
             };
             
             buttonsPanel.Children.Add(btnRefresh);
